@@ -468,9 +468,9 @@ namespace NewItemTemplateInstaller
 				File.Copy(templatePath, newTemplatePath);
 				File.SetAttributes(newTemplatePath, FileAttributes.Normal);
 
-				// Create the templates.inf file
+				// Add the web form template to templates.inf, after the code template
 				Console.WriteLine("Creating templates.inf file");
-				using (StreamWriter sw = new StreamWriter(pathWizardTemplatesDir + "\\templates.inf"))
+				using (StreamWriter sw = new StreamWriter(pathWizardTemplatesDir + "\\templates.inf", true))
 				{
 					sw.WriteLine(Path.GetFileName(templatePath));
 					sw.Flush();
