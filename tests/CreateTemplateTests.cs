@@ -27,6 +27,9 @@ namespace NewItemTemplateInstaller.Tests
 		/// </summary>
 		string itemsDir;
 
+		/// <summary>
+		/// Copies the stand-in's folders and writes the two template files
+		/// </summary>
 		public CreateTemplateTests()
 		{
 			workDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
@@ -40,6 +43,9 @@ namespace NewItemTemplateInstaller.Tests
 			File.WriteAllText(Path.Combine(workDir, "Item.aspx"), "web form template");
 		}
 
+		/// <summary>
+		/// Removes the scratch folder
+		/// </summary>
 		public void Dispose()
 		{
 			Directory.Delete(workDir, true);
