@@ -112,7 +112,7 @@ namespace NewItemTemplateInstaller.Tests
 			Assert.Equal(typeVsdir, subTypeVsdir.Substring(3));
 			Assert.Contains("|Short text|10|Long text|", typeVsdir);
 			Assert.Contains("|4515|0|Item.cs", typeVsdir);
-			Assert.False(Directory.Exists(Path.Combine(itemsDir, "WebProjectItems/Code/TestItem.vsdir")));
+			Assert.False(File.Exists(Path.Combine(itemsDir, "WebProjectItems/Code/TestItem.vsdir")));
 			string script = File.ReadAllText(Path.Combine(wizardDir, "Scripts/1033/default.js"));
 			Assert.Contains("ITEM_NAME", script);
 			Assert.DoesNotContain("$", script);
