@@ -353,19 +353,19 @@ namespace NewItemTemplateInstaller
 			// in its sub type folder, both named after the template.
 			for (int i = 0; i < pathProjectTypeItemsSubDir.Length; i++)
 			{
-				string vsdirPath0 = pathProjectTypeItemsDir[i] + "\\" + definitionDs.TemplateName[0].Name + ".vsdir";
-				string vsdirPath1 = pathProjectTypeItemsSubDir[i] + "\\" + definitionDs.TemplateName[0].Name + ".vsdir";
+				string typeVsdirPath = pathProjectTypeItemsDir[i] + "\\" + definitionDs.TemplateName[0].Name + ".vsdir";
+				string subTypeVsdirPath = pathProjectTypeItemsSubDir[i] + "\\" + definitionDs.TemplateName[0].Name + ".vsdir";
 
 				// Old VSDIR files are removed first so a reinstall replaces them.
-				FileInfo fi = new FileInfo(vsdirPath0);
+				FileInfo fi = new FileInfo(typeVsdirPath);
 				if (fi.Exists)
 					fi.Delete();
-				fi = new FileInfo(vsdirPath1);
+				fi = new FileInfo(subTypeVsdirPath);
 				if (fi.Exists)
 					fi.Delete();
 
 				Console.WriteLine("Creating VSDIR file for Project Type");
-				using (StreamWriter sw = new StreamWriter(vsdirPath0, false))
+				using (StreamWriter sw = new StreamWriter(typeVsdirPath, false))
 				{
 					// This strips off the first three characters in the template
 					sw.Write(vsdirContents.Substring(3));
@@ -373,7 +373,7 @@ namespace NewItemTemplateInstaller
 					sw.Close();
 				}
 				Console.WriteLine("Creating VSDIR file for Project Sub Type");
-				using (StreamWriter sw = new StreamWriter(vsdirPath1, false))
+				using (StreamWriter sw = new StreamWriter(subTypeVsdirPath, false))
 				{
 					sw.Write(vsdirContents);
 					sw.Flush();
