@@ -311,8 +311,7 @@ namespace NewItemTemplateInstaller
 			vsdirContents = vsdirContents.Replace("$DefaultFileName$", definitionDs.NewProjectItemTemplate[0].DefaultFileName);
 			// The comparison ignores case. Any unrecognised image type falls through to the
 			// default code.
-			string ImageType = definitionDs.TemplateName[0].ImageType.ToLower();
-			switch (ImageType)
+			switch (definitionDs.TemplateName[0].ImageType.ToLower())
 			{
 					// Xml file image..heh, this is huge surprise, its a FILE image :-O
 				case "xmlfile":
