@@ -123,7 +123,7 @@ namespace NewItemTemplateInstaller
 
 		#region Constructor
 		/// <summary>
-		/// Installer Contractor
+		/// Installer Constructor
 		/// </summary>
 		/// <param name="vsInstallPath">
 		/// The .NET Visual Studio Installation path
@@ -146,7 +146,7 @@ namespace NewItemTemplateInstaller
 		}
 		#endregion
 
-		#region Proivate functions
+		#region Private functions
 		private bool SetDefaultNames(NewProjectItemDataSet.NewProjectItemTemplateDataTable definition)
 		{
 			// Only the first row of the table is read. An empty table throws here, before anything
